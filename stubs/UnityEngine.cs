@@ -221,12 +221,6 @@ namespace UnityEngine {
 	public struct Vector3 {
 		public float x, y, z;
 		
-		public Vector3 (float x, float y, float z) {
-			this.x = x;
-			this.y = y;
-			this.z = z;
-		}
-		
 		public override string ToString () {
 			return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1})", x, y, z);
 		}
