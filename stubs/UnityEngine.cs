@@ -28,18 +28,18 @@ namespace UnityEngine {
 		
 		public static void Destroy (Object obj) {
 			obj.destroyed = true;
-			GameObject g = obj as GameObject;
-			if (ReferenceEquals(g, null)) {
-				((Component)obj).gameObject.components.Remove((Component)obj);
-				return;
+			if (obj is GameObject g) {
+				Engine.objects.Remove(g);
+				g.components.ForEach(c => c.destroyed = true);
 			}
-			Engine.objects.Remove(g);
-			g.components.ForEach(c => c.destroyed = true);
+			else {
+				((Component)obj).gameObject.components.Remove((Component)obj);
+			}
 		}
 		
+		// Keeps the object's GameObject through scene loads.
 		public static void DontDestroyOnLoad (Object target) {
-			GameObject g = target as GameObject;
-			(ReferenceEquals(g, null) ? ((Component)target).gameObject : g).kept = true;
+			((target as Component)?.gameObject ?? (GameObject)target).kept = true;
 		}
 	}
 	
