@@ -6,7 +6,7 @@ using UnityEngine.UI;
 
 public static class Scenes {
 	
-	public static bool keyboard;	// Drive with CarInput instead of CarInputMobile
+	static bool keyboard;	// Drive with CarInput instead of CarInputMobile
 	static Collider[] wheels;
 	
 	public static void Setup (bool keyboard) {

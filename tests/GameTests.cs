@@ -227,7 +227,8 @@ public class GameTests {
 		Image health = GameObject.Find("health").GetComponent<Image>();
 		Play("click Destination ReduceHealth 6");
 		Assert.Equal(0.6f, health.fillAmount, 3);
-		Play("click Destination ReduceHealth 9", "wait 1.1");
+		// A finish on level 1 shows no interstitial.
+		Assert.DoesNotContain("[ad]", Printed(() => Play("click Destination ReduceHealth 9", "wait 1.1")));
 		Assert.Equal("- Crashed -", Text("commonsText"));
 		Assert.True(Shown("failedScreen"));
 		
@@ -236,8 +237,6 @@ public class GameTests {
 	
 	[Fact]
 	public void FinishShowsAnInterstitialFromLevelTwo () {
-		Level(1);
-		Assert.DoesNotContain("[ad]", Printed(() => Play("click Destination ReduceHealth 15", "wait 1.1")));
 		Level(2);
 		Assert.Contains("[ad]", Printed(() => Play("click Destination ReduceHealth 15", "wait 1.1")));
 		
