@@ -175,6 +175,7 @@ public class Destination : MonoBehaviour
         if (healthSlider.fillAmount == 0)
         {
             gameFinished = true;
+            StopCoroutine("StartParking");
 
             StartCoroutine(SetFinishScreen(1, "- Crashed -", failedScreen));
         }
