@@ -29,6 +29,13 @@ public class Ads : MonoBehaviour {
 
 	public void show() {
 	
+		// The last ad and its wait, which may never end if its load failed, are released before a
+		// new one is requested.
+		StopCoroutine("ReklamiGoster");
+		if (this.reklamObjesi != null) {
+			this.reklamObjesi.Destroy ();
+		}
+
 		this.reklamObjesi = new InterstitialAd (adFull);
 
 		AdRequest istek = new AdRequest.Builder ().Build();

@@ -1,10 +1,11 @@
 // A plain stand-in of the Google Mobile Ads SDK, not the SDK: no network and no ad service. A load
-// succeeds at once, and Show prints that the interstitial of that ad unit was shown.
+// succeeds at once, or fails while offline is set; Show and Destroy print what they did to that ad unit.
 using System;
 
 namespace GoogleMobileAds.Api {
 
 	public class InterstitialAd {
+		public static bool offline;	// Set by a test: every load fails
 		string adUnitId;
 		bool loaded;
 		
@@ -13,7 +14,7 @@ namespace GoogleMobileAds.Api {
 		}
 		
 		public void LoadAd (AdRequest request) {
-			loaded = true;
+			loaded = !offline;
 		}
 		
 		public bool IsLoaded () {
@@ -22,6 +23,10 @@ namespace GoogleMobileAds.Api {
 		
 		public void Show () {
 			Console.WriteLine("[ad] interstitial " + adUnitId + " shown");
+		}
+		
+		public void Destroy () {
+			Console.WriteLine("[ad] interstitial " + adUnitId + " destroyed");
 		}
 	}
 	

@@ -3,6 +3,7 @@ using System;
 using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
+using GoogleMobileAds.Api;
 using Xunit;
 
 // The engine stand-in keeps its state in statics.
@@ -17,6 +18,7 @@ public class GameTests {
 			PlayerPrefs.SetInt("AppParkIt", unlocked);
 		}
 		AudioListener.volume = 1;
+		InterstitialAd.offline = false;
 		Scenes.Setup(keyboard);
 		Application.LoadLevel("0Main");
 		Program.Run("wait 0.02");
@@ -76,7 +78,7 @@ public class GameTests {
 		Assert.False(Open(2));
 		Assert.False(Open(20));
 		
-		Assert.Contains("[ad]", Printed(() => Begin(3)));
+		Assert.Contains("shown", Printed(() => Begin(3)));
 		Assert.True(Open(3));
 		Assert.False(Open(4));
 	}
@@ -233,15 +235,31 @@ public class GameTests {
 		Assert.True(Shown("failedScreen"));
 		
 		Assert.DoesNotContain("Destination: failed", Printed(() => Play("click Destination ReduceHealth 3", "wait 1.1")));
+		
+		// A crash while parking ends the parking: no unlock, and a resume shows no complete screen.
+		Level(1);
+		Park();
+		Play("wait 2", "click Destination ReduceHealth 15", "wait 3", "key escape", "wait 0.02", "key escape", "wait 2");
+		Assert.False(Shown("completeScreen"));
+		Assert.Equal(1, PlayerPrefs.GetInt("AppParkIt"));
 	}
 	
 	[Fact]
 	public void FinishShowsAnInterstitialFromLevelTwo () {
 		Level(2);
-		Assert.Contains("[ad]", Printed(() => Play("click Destination ReduceHealth 15", "wait 1.1")));
+		Assert.Contains("shown", Printed(() => Play("click Destination ReduceHealth 15", "wait 1.1")));
 		
 		Ads copy = new GameObject("Ads").AddComponent<Ads>();
 		Assert.True(copy == null && Ads.obje != null);
+		
+		// An ad that failed to load is released by the next finish, which shows its own ad once.
+		Level(2);
+		InterstitialAd.offline = true;
+		Assert.DoesNotContain("shown", Printed(() => Play("click Destination ReduceHealth 15", "wait 1.1")));
+		Level(2);
+		string printed = Printed(() => Play("click Destination ReduceHealth 15", "wait 1.1"));
+		Assert.Contains("destroyed", printed);
+		Assert.Single(printed.Split('\n'), line => line.EndsWith(" shown"));
 	}
 	
 	[Fact]
