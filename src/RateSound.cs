@@ -16,7 +16,7 @@ public class RateSound : MonoBehaviour
 
 		sounder = GetComponent<AudioSource>();
 
-		soundX.SetActive(AudioListener.volume == 1 ? false : true);
+		soundX.SetActive(AudioListener.volume != 1);
 	}	
 
 	public void OpenStore(bool more)
